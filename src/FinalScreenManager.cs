@@ -1,0 +1,77 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Linq;
+
+public class FinalScreenManager : MonoBehaviour {
+
+
+    public GameObject[] players;
+    public Image[] playerPhotos;
+    public Image[] playerColors;
+    public Text[] playerText;
+    public Text[] awnsers;
+    public Text[] posText;
+    public Text[] points;
+    public Text title;
+
+    public void Start() {
+
+        var a = GameManager.Instance.players;
+        var i = 0;
+
+        // OrderByDescending is a stable sort, so players tied on score keep their earlier
+        // finishOrder order.
+        a = a.OrderBy(x => x.finishOrder).OrderByDescending(x => x.score).ToList();    //ordenar
+
+        // numPlayers must not exceed the player list or the UI arrays.
+        for (; i < GameManager.Instance.numPlayers; i++) {
+
+            players[i].SetActive(true);
+
+            playerPhotos[i].sprite = GameManager.Instance.characterImages[a[i].character];
+
+            playerColors[i].color = GameManager.Instance.characterColors[a[i].player];
+            // The leader's position text is white; the others use their player colour.
+            posText[i].color = (i == 0) ? Color.white : GameManager.Instance.characterColors[a[i].player];
+
+            // Names are stored under a 1-based key, e.g. player 0 reads "Player1Name".
+            playerText[i].text = PlayerPrefs.GetString("Player" + (a[i].player + 1) + "Name", "Jogador " + (a[i].player + 1));
+            awnsers[i].text = a[i].awnsersRight.ToString("D2") + " acertos / " + a[i].awnsers.ToString("D2") +" perguntas";
+            points[i].text = a[i].score + " pontos";
+            if (GameManager.Instance.numPlayers == 1) {
+                posText[i].gameObject.SetActive(false);
+                // Integer division truncates before conversion: 7 right of 9 gives 77.
+                float perf = (a[i].awnsersRight*100) / a[i].awnsers;
+                if (perf < 50f) {
+                    title.text = "Não foi dessa vez, tome mais cuidado, tente novamente";
+                    Analytics.SendEvent(Analytics.DEFAULT_CATEGORY, "resultado", "tela_final_neg");
+                } else if (perf < 80f) {
+                    title.text = "Você ainda pode melhorar...";
+                    Analytics.SendEvent(Analytics.DEFAULT_CATEGORY, "resultado", "tela_final_pos");
+                } else {
+                    title.text = "Parabéns, você trouxe o trem à estação final!";
+                    Analytics.SendEvent(Analytics.DEFAULT_CATEGORY, "resultado", "tela_final_otima");
+                }
+            } else {
+                posText[i].gameObject.SetActive(true);
+            }
+
+        }
+
+        // Continues from numPlayers and hides the remaining of the four slots.
+        for (; i < 4; i++) {
+            players[i].SetActive(false);
+        }
+
+
+    }
+
+    internal void SetActive(bool p) {
+        gameObject.SetActive(p);
+    }
+    public bool activeSelf {
+        get {
+            return gameObject.activeSelf;
+        }
+    }
+}
