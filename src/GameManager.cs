@@ -429,8 +429,10 @@ public class GameManager : MonoBehaviour
 	}
 
 	public void SetHandCursor() {
+		Cursor.SetCursor(cursorMouseOver, Vector2.zero, CursorMode.Auto);
 	}
 
 	public void SetNormalCursor() {
+		Cursor.SetCursor(cursorDefault, Vector2.zero, CursorMode.Auto);
 	}
 }

@@ -52,7 +52,7 @@ public class MainMenuManager : MonoBehaviour
 	private void Update() {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			Analytics.SendDefaultEvent("btnVoltar_sair_jogo");
-			GameManager.Instance.soundManager.Play("actionFeedback", false);
+			soundManager.Play("actionFeedback", false);
 			Application.Quit();
 		}
 	}
@@ -193,8 +193,10 @@ public class MainMenuManager : MonoBehaviour
 	}
 
 	public void SetHandCursor() {
+		Cursor.SetCursor(cursorMouseOver, Vector2.zero, CursorMode.Auto);
 	}
 
 	public void SetNormalCursor() {
+		Cursor.SetCursor(cursorDefault, Vector2.zero, CursorMode.Auto);
 	}
 }

@@ -15,5 +15,12 @@ public class PersistentSoundTrack : MonoBehaviour
 
     void OnLevelWasLoaded(int lvl)
     {
+        // Level 0 is the menu; every other level plays the secondary soundtrack.
+        AudioClip clip = lvl == 0 ? soundTrackDefault : soundTrackSecondary;
+        if (audioSource.clip != clip)
+        {
+            audioSource.clip = clip;
+            audioSource.Play();
+        }
     }
 }
