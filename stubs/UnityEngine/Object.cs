@@ -179,7 +179,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-        internal bool isActiveAndEnabled { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
