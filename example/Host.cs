@@ -68,7 +68,7 @@ public class Host
 			object[] args = method.GetParameters().Select((p, i) => i < given
 				? Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
 			try { method.Invoke(behaviour, args); }
-			catch (TargetInvocationException e) { Engine.Errors++; Console.Error.WriteLine(e.InnerException); }
+			catch (TargetInvocationException e) { Engine.Report(behaviour.GetType().Name + "." + name, e.InnerException); }
 			called = true;
 		}
 		return called;
