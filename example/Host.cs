@@ -39,12 +39,11 @@ public class Host
 			case "click": Engine.Click(); break;
 			case "type":
 				string[] seat = argument.Split(' ', 2);
-				MainMenuManager.Instance.playerNames[int.Parse(seat[0]) - 1].text = seat[1];
+				MainMenuManager.Instance.playerNames[int.Parse(seat[0]) - 1].text = seat.Length > 1 ? seat[1] : "";
 				break;
 			case "wait":
 				for (int i = (int)(float.Parse(argument, CultureInfo.InvariantCulture) / FrameTime); i > 0 && !Quit; i--) Engine.Frame(FrameTime);
-				output.WriteLine(Screen());
-				return;
+				break;
 			default:
 				if (!Call(words[0], argument)) {
 					output.WriteLine("No active behaviour has " + words[0]);
@@ -74,11 +73,13 @@ public class Host
 		return called;
 	}
 
-	// The game waits for the player when it is paused, or when no coroutine waits and the active train
-	// is not driving.
+	// The game waits for the player while the intro plays, when it is paused, or when no coroutine waits
+	// and the active train is not driving.
 	static bool Waiting {
 		get {
-			if (Time.timeScale == 0) return true;
+			GameManager game = GameManager.Instance;
+			bool intro = game != null && !Engine.StartsPending && !game.started && !game.jumpIntro && !game.testQuizMode;
+			if (intro || Time.timeScale == 0) return true;
 			TrainDriver train = GameManager.Instance != null ? GameManager.Instance.activeTrain : null;
 			bool driving = train != null && train.gameObject.activeInHierarchy && !train.stop && train.housesToDrive > 0;
 			return !Engine.CoroutinesWaiting && !Engine.StartsPending && !driving;

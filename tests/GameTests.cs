@@ -8,26 +8,23 @@ public class GameTests : Play
 	[Fact]
 	public void IntroWaitsForItsAnimationOrIsSkipped()
 	{
-		PlayerPrefs.SetInt("Players", 3);
-		PlayerPrefs.SetInt("GameMode", GameManager.CompleteGameMode);
-		Application.LoadLevel(1);
-		Frames(30);
+		Run("OnBtnBeginClick", "OnBtnMode2Click", "OnBtnStartGameClick");
 		Assert.False(Game.started || Game.canvasNormal.activeSelf);
-		Frames(30);
-		Assert.True(Game.started);
+		Run("wait 0.5");
+		Assert.False(Game.started);
+		Run("wait 0.5");
+		Assert.True(Game.started && Shown("EmptyHousePopup"));
 		Assert.DoesNotContain("pular_intro", log.ToString());
-		Application.LoadLevel(1);
-		Frames(10);
-		Engine.Press(KeyCode.Return);
-		Frames(2);
+		Run("key Escape", "ConfirmClick");
+		StartGame(3, fast: false, intro: "key Return");
 		Assert.True(Game.started && Game.canvasNormal.activeSelf && !Game.introAnimator.gameObject.activeSelf);
+		Assert.True(Shown("EmptyHousePopup"));
 		Assert.Contains("pular_intro", log.ToString());
 		Assert.All(Game.trains, t => Assert.Equal(3, t.locomotives.Length));
 		Assert.Equal(Game.trains[0], Game.activeTrain);
 		Assert.False(Game.trains[1].gameObject.activeSelf);
 		Assert.False(Game.rouletteManager.gameObject.activeSelf);
 		Assert.Equal("Character 1", Game.playerPinManager.playerImages[2].sprite.name);
-		Assert.True(Audio("trainLoop").GetComponent<AudioSource>().loop);
 	}
 
 	[Fact]

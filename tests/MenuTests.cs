@@ -17,7 +17,7 @@ public class MenuTests : Play
 		Run("OnBtnMode2Click");
 		Assert.Equal(GameManager.FastGameMode, PlayerPrefs.GetInt("GameMode"));
 		Assert.True(Shown("PlayerSelect"));
-		Run("OnBtnChangePlayerDownClick 1", "type 1 Ana", "OnBtnStartGameClick");
+		Run("OnBtnChangePlayerDownClick 1", "type 2 Bo", "type 2 ", "type 1 Ana", "OnBtnStartGameClick", "wait 1");
 		Assert.Equal(2, PlayerPrefs.GetInt("Players"));
 		Assert.Equal("Ana", PlayerPrefs.GetString("Player1Name"));
 		Assert.Equal("Jogador 2", PlayerPrefs.GetString("Player2Name"));

@@ -35,12 +35,12 @@ public abstract class Play : IDisposable
 	protected static Transform Audio(string clip) { return GameObject.Find("/Audios")?.transform.FindChild(clip); }
 	protected static void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(Host.FrameTime); }
 
-	// From the menu to the end of player 1's first move.
-	protected void StartGame(int players = 2, bool fast = true)
+	// From the menu, through the intro, to the end of player 1's first move.
+	protected void StartGame(int players = 2, bool fast = true, string intro = "wait 1")
 	{
 		Run("OnBtnBeginClick", fast ? "OnBtnMode2Click" : "OnBtnMode1Click");
 		for (int i = 1; i < players; i++) Run("OnBtnChangePlayerDownClick " + i);
-		Run("OnBtnStartGameClick");
+		Run("OnBtnStartGameClick", intro);
 	}
 
 	// One player in the fast mode spins to the first quiz station, whose question then shows.
