@@ -77,12 +77,13 @@ public class Host
 	// and the active train is not driving.
 	static bool Waiting {
 		get {
+			if (Time.timeScale == 0) return true;
+			if (Engine.StartsPending) return false;
 			GameManager game = GameManager.Instance;
-			bool intro = game != null && !Engine.StartsPending && !game.started && !game.jumpIntro && !game.testQuizMode;
-			if (intro || Time.timeScale == 0) return true;
-			TrainDriver train = GameManager.Instance != null ? GameManager.Instance.activeTrain : null;
+			if (game != null && !game.started && !game.jumpIntro && !game.testQuizMode) return true;
+			TrainDriver train = game != null ? game.activeTrain : null;
 			bool driving = train != null && train.gameObject.activeInHierarchy && !train.stop && train.housesToDrive > 0;
-			return !Engine.CoroutinesWaiting && !Engine.StartsPending && !driving;
+			return !Engine.CoroutinesWaiting && !driving;
 		}
 	}
 

@@ -23,12 +23,13 @@ public class CameraManager : MonoBehaviour
 		bool quizShown = currentCamera != null;
 		foreach (CameraInfo info in cameras) {
 			info.lookAtObject = train.locomotives[0];
+			Camera camera = info.GetComponent<Camera>();
 			bool inRange = info.activeBetween.x <= index && index <= info.activeBetween.y;
 			info.SetActive(inRange);
 			if (inRange) {
-				boardCamera = info.GetComponent<Camera>();
+				boardCamera = camera;
 			}
-			if (currentCamera == info.GetComponent<Camera>()) {
+			if (currentCamera == camera) {
 				quizShown = false;
 			}
 		}
