@@ -40,8 +40,9 @@ public class FinalScreenManager : MonoBehaviour {
             points[i].text = a[i].score + " pontos";
             if (GameManager.Instance.numPlayers == 1) {
                 posText[i].gameObject.SetActive(false);
-                // Integer division truncates before conversion: 7 right of 9 gives 77.
-                float perf = (a[i].awnsersRight*100) / a[i].awnsers;
+                // Integer division truncates before conversion: 7 right of 9 gives 77. No question
+                // answered counts as 0.
+                float perf = a[i].awnsers == 0 ? 0 : (a[i].awnsersRight*100) / a[i].awnsers;
                 if (perf < 50f) {
                     title.text = "Não foi dessa vez, tome mais cuidado, tente novamente";
                     Analytics.SendEvent(Analytics.DEFAULT_CATEGORY, "resultado", "tela_final_neg");

@@ -28,8 +28,7 @@ public class HouseIndicator : MonoBehaviour
 
 		// int.Parse throws on non-numeric text, and then the indicator is never registered.
 		houseNumber = int.Parse(text.text);
-		// Needs the manager's list to exist already, which relies on the manager's Start having
-		// run first.
+		// The manager's list already exists: the manager makes it in Awake.
 		GameManager.Instance.houseIndicatorManager.indicators.Add(this);
 	}
 

@@ -5,7 +5,8 @@ public class HouseIndicatorManager : MonoBehaviour
 {
 	internal List<HouseIndicator> indicators;
 
-	private void Start() {
+	// Awake runs before any Start, so the list is there whichever indicator registers first.
+	private void Awake() {
 		indicators = new List<HouseIndicator>();
 	}
 

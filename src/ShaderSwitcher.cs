@@ -30,8 +30,13 @@ public class ShaderSwitcher : MonoBehaviour
 
         for (int i = 0; i < material.Length; i++)
         {
-            // Pairs by index; shaderMobile must be at least as long as material or this throws.
+            // Pairs by index with the build's shader set, which must be at least as long as
+            // material or this throws.
+#if UNITY_STANDALONE
+            material[i].shader = shaderStandalone[i];
+#else
             material[i].shader = shaderMobile[i];
+#endif
         }
     }
 }

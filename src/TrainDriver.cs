@@ -97,9 +97,13 @@ public class TrainDriver : MonoBehaviour
             currentWaypoint[i] = houseWaypoints[houseArrayIndex][i];
             locomotives[i].position = houseTransform[houseArrayIndex][i];
             locomotives[i].rotation = houseRotation[houseArrayIndex][i];
-            // Snapshots are taken on arrival, while the index still points at the house. Advancing
-            // here restores the same state FixedUpdate leaves after saving.
-            NextWaypoint(i);
+            // Snapshots are taken when the lead arrives, while its index still points at the house
+            // and each car's at the waypoint it has not reached yet. Advancing the lead alone
+            // restores the same state FixedUpdate leaves after saving.
+            if (i == 0)
+            {
+                NextWaypoint(i);
+            }
         }
     }
 

@@ -47,12 +47,15 @@ public class BoardTests : Play
 	{
 		StartGame(1);
 		Player player = Game.GetPlayer(0);
-		player.awnsers = 3;
-		player.awnsersRight = 1;
+		// Reaching the end with no question answered counts as no right answer.
 		Teleport(177, 5);
 		host.RunUntilWaiting();
 		Assert.StartsWith("Não foi dessa vez", Text("FinalTitle"));
-		Assert.False(Shown("Position 1"));
+		Assert.False(Shown("Position 1") || Shown("Place 2"));
+		player.awnsers = 3;
+		player.awnsersRight = 1;
+		Game.finalScreenManager.Start();
+		Assert.StartsWith("Não foi dessa vez", Text("FinalTitle"));
 		player.awnsersRight = 2;
 		Game.finalScreenManager.Start();
 		Assert.Equal("Você ainda pode melhorar...", Text("FinalTitle"));
@@ -106,6 +109,19 @@ public class BoardTests : Play
 		Run("ClosePopup");
 		Assert.Equal(Game.trains[0].lastPinPosition.position + Vector3.up * 4.5f, pin.position);
 		Assert.Equal(Game.trains[1].locomotives[0].position + Vector3.up * 3.5f, Game.playerPinManager.pins[1].transform.position);
+	}
+
+	[Fact]
+	public void IndicatorsRegisterWhenTheirManagerStartsLast()
+	{
+		Run("OnBtnBeginClick", "OnBtnMode2Click");
+		MainMenuManager.Instance.OnBtnStartGameClick();
+		while (!Shown("HouseIndicatorManager")) Frames(1);
+		Game.houseIndicatorManager.gameObject.SetActive(false);
+		Frames(1);
+		Game.houseIndicatorManager.gameObject.SetActive(true);
+		Run("wait 1");
+		Assert.True(GameObject.Find("House 1").GetComponent<SpriteRenderer>().enabled);
 	}
 
 	[Fact]

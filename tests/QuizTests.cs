@@ -63,6 +63,8 @@ public class QuizTests : Play
 		Assert.Equal("Os trilhos não aquecem os vagões. Volte 2 casas.", Text("WrongResponse2"));
 		Run("CloseWrongPopup");
 		Assert.Equal(71, Train.GetCurrentWaypointIndex());
+		// The car heads again for the waypoint it was driving to when the lead reached the house.
+		Assert.Equal(69, Train.currentWaypoint[1]);
 		Assert.True(Vector3.Distance(Train.waypoints[70].position, Train.locomotives[0].position) < 0.1f);
 		Assert.Equal(2, Train.currentHouse);
 		Assert.Equal(0, Train.lastQuizHouse);
