@@ -184,8 +184,9 @@ public class QuizManager : MonoBehaviour
         // 3.
         int houses = (int)json["alternative" + lastAwnser].Obj["houses"].Number + 1;
 
-        // In mode 1 the train resumes driving at once. Other modes only score and end the turn.
-        if (GameManager.Instance.GameMode == 1)
+        // In the fast mode the train resumes driving at once. The complete mode only scores and ends
+        // the turn.
+        if (GameManager.Instance.GameMode == GameManager.FastGameMode)
         {
             currentTrain.housesToDrive = houses;
             GameManager.Instance.GiveCurrentPlayerPoints(40);
@@ -215,7 +216,7 @@ public class QuizManager : MonoBehaviour
 
         JSONObject json = JSONObject.Parse(jsonFile.text).GetObject("question" + currentQuiz_);
 
-        if (GameManager.Instance.GameMode == 1)
+        if (GameManager.Instance.GameMode == GameManager.FastGameMode)
         {
             GameManager.Instance.GiveCurrentPlayerWrongAwnser();
 

@@ -20,9 +20,9 @@ public class RouletteManager : MonoBehaviour
 
     public void Show()
     {
-        // Mode 2 shows no roulette. The train gets a very large house count and starts driving at
-        // once.
-        if (GameManager.Instance.GameMode == 2) {
+        // The complete mode shows no roulette. The train gets a very large house count and starts
+        // driving at once.
+        if (GameManager.Instance.GameMode == GameManager.CompleteGameMode) {
             train.stop = false;
             train.housesToDrive = 3000;
             gameObject.SetActive(false);

@@ -250,7 +250,7 @@ public class TrainDriver : MonoBehaviour
                             {
                                 if (currentWaypoint[i] == 163)
                                 {
-                                    if (GameManager.Instance.GameMode == 1)
+                                    if (GameManager.Instance.GameMode == GameManager.FastGameMode)
                                     {
                                         GameManager.Instance.soundManager.StopSound("trainLoop");
                                     }
@@ -268,7 +268,7 @@ public class TrainDriver : MonoBehaviour
                                 }
                             }
                             //GAME CONTROL 2ª PARTE - Si llegamos a una casa con pregunta -> arrancamos la pregunta
-                            else if (GameManager.Instance.GameMode == 2)
+                            else if (GameManager.Instance.GameMode == GameManager.CompleteGameMode)
                             {
                                 //Aquí se hace el pop-up de you got a question
                                 if (waypoints[currentWaypoint[i]].GetComponent<PathInfo>().quizId > 0)
