@@ -347,10 +347,10 @@ public class GameManager : MonoBehaviour
 			if (currentPlayer > numPlayers - 1) {
 				currentPlayer = 0;
 			}
-			if (!trains[currentPlayer].GetComponent<TrainDriver>().turnSkip && !trains[currentPlayer].GetComponent<TrainDriver>().end) {
+			if (!trains[currentPlayer].turnSkip && !trains[currentPlayer].end) {
 				return true;
 			} else {
-				trains[currentPlayer].GetComponent<TrainDriver>().turnSkip = false;
+				trains[currentPlayer].turnSkip = false;
 			}
 			skipCount++;
 			if (skipCount > 10) {
@@ -360,7 +360,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	private void SetupObjectsForCurrentPlayer() {
-		TrainDriver driver = trains[currentPlayer].GetComponent<TrainDriver>();
+		TrainDriver driver = trains[currentPlayer];
 
 		Debug.Log("SETUP = " + driver);
 

@@ -12,7 +12,7 @@ public class SoundManager : MonoBehaviour
 		// Only spawns the soundtrack when none exists, so each scene's manager avoids a duplicate.
 		if (FindObjectOfType<PersistentSoundTrack>() == null)
 		{
-			GameObject persistentSoundTrack = GameObject.Instantiate(persistentSoundTrackPrefab) as GameObject;
+			GameObject persistentSoundTrack = GameObject.Instantiate(persistentSoundTrackPrefab);
 			persistentSoundTrack.name = "PersistentSoundTrack";
 		}
 	}

@@ -373,7 +373,7 @@ public class TrainDriver : MonoBehaviour
     /// </summary>
     public static float GetRelativePositionX(Transform transf1, Transform transf2)
     {
-        Vector3 relative = transf1.InverseTransformPoint(new Vector3(transf2.position.x, transf2.position.y, transf2.position.z));
+        Vector3 relative = transf1.InverseTransformPoint(transf2.position);
         // Gives the x part of the unit direction from transf1 to transf2 in transf1's local space.
         // Directly right gives 1, left -1, ahead or behind 0. Equal positions give NaN.
         return relative.x / relative.magnitude;
