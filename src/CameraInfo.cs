@@ -40,8 +40,8 @@ public class CameraInfo : MonoBehaviour {
 	
 	}
 
-    public void SetActive(bool p) {
-        gameObject.SetActive(p);
+    public void SetActive(bool active) {
+        gameObject.SetActive(active);
     }
 
     public bool activeSelf {

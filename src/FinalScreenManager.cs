@@ -16,33 +16,32 @@ public class FinalScreenManager : MonoBehaviour {
 
     public void Start() {
 
-        var a = GameManager.Instance.players;
         var i = 0;
 
         // OrderByDescending is a stable sort, so players tied on score keep their earlier
         // finishOrder order.
-        a = a.OrderBy(x => x.finishOrder).OrderByDescending(x => x.score).ToList();    //ordenar
+        var ranking = GameManager.Instance.players.OrderBy(x => x.finishOrder).OrderByDescending(x => x.score).ToList();    //ordenar
 
         // numPlayers must not exceed the player list or the UI arrays.
         for (; i < GameManager.Instance.numPlayers; i++) {
 
             players[i].SetActive(true);
 
-            playerPhotos[i].sprite = GameManager.Instance.characterImages[a[i].character];
+            playerPhotos[i].sprite = GameManager.Instance.characterImages[ranking[i].character];
 
-            playerColors[i].color = GameManager.Instance.characterColors[a[i].player];
+            playerColors[i].color = GameManager.Instance.characterColors[ranking[i].player];
             // The leader's position text is white; the others use their player colour.
-            posText[i].color = (i == 0) ? Color.white : GameManager.Instance.characterColors[a[i].player];
+            posText[i].color = (i == 0) ? Color.white : GameManager.Instance.characterColors[ranking[i].player];
 
             // Names are stored under a 1-based key, e.g. player 0 reads "Player1Name".
-            playerText[i].text = PlayerPrefs.GetString("Player" + (a[i].player + 1) + "Name", "Jogador " + (a[i].player + 1));
-            awnsers[i].text = a[i].awnsersRight.ToString("D2") + " acertos / " + a[i].awnsers.ToString("D2") +" perguntas";
-            points[i].text = a[i].score + " pontos";
+            playerText[i].text = PlayerPrefs.GetString("Player" + (ranking[i].player + 1) + "Name", "Jogador " + (ranking[i].player + 1));
+            awnsers[i].text = ranking[i].awnsersRight.ToString("D2") + " acertos / " + ranking[i].awnsers.ToString("D2") +" perguntas";
+            points[i].text = ranking[i].score + " pontos";
             if (GameManager.Instance.numPlayers == 1) {
                 posText[i].gameObject.SetActive(false);
                 // Integer division truncates before conversion: 7 right of 9 gives 77. No question
                 // answered counts as 0.
-                float perf = a[i].awnsers == 0 ? 0 : (a[i].awnsersRight*100) / a[i].awnsers;
+                float perf = ranking[i].awnsers == 0 ? 0 : (ranking[i].awnsersRight*100) / ranking[i].awnsers;
                 if (perf < 50f) {
                     title.text = "Não foi dessa vez, tome mais cuidado, tente novamente";
                     Analytics.SendEvent(Analytics.DEFAULT_CATEGORY, "resultado", "tela_final_neg");
@@ -67,8 +66,8 @@ public class FinalScreenManager : MonoBehaviour {
 
     }
 
-    internal void SetActive(bool p) {
-        gameObject.SetActive(p);
+    internal void SetActive(bool active) {
+        gameObject.SetActive(active);
     }
     public bool activeSelf {
         get {

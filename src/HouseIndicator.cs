@@ -32,9 +32,9 @@ public class HouseIndicator : MonoBehaviour
 		GameManager.Instance.houseIndicatorManager.indicators.Add(this);
 	}
 
-	internal void SetActive(bool p) {
-		sprite.enabled = p;
-		text.gameObject.SetActive(p);
+	internal void SetActive(bool active) {
+		sprite.enabled = active;
+		text.gameObject.SetActive(active);
 	}
 
 	public void Update() {

@@ -23,8 +23,8 @@ public class PlayerPin : MonoBehaviour {
 		}
 	}
 	
-	internal void SetActive(bool p) {
-		this.gameObject.SetActive(p);
+	internal void SetActive(bool active) {
+		this.gameObject.SetActive(active);
 	}
 	public bool activeSelf{get{return this.gameObject.activeSelf;}}
 }

@@ -428,9 +428,9 @@ public class QuizManager : MonoBehaviour
         quizBottomRect.sizeDelta = new Vector2(popupWidth, blockDist + allAlternativesSize + alternativeTextPadding + alternativesMinSize);
     }
 
-    internal void SetActive(bool p)
+    internal void SetActive(bool active)
     {
-        gameObject.SetActive(p);
+        gameObject.SetActive(active);
     }
 
     public bool activeSelf { get { return gameObject.activeSelf; } }

@@ -156,9 +156,9 @@ public class RouletteManager : MonoBehaviour
 
     public int LastRandNumber { get { return lastNumber; } }
 
-    internal void SetActive(bool p)
+    internal void SetActive(bool active)
     {
-        gameObject.SetActive(p);
+        gameObject.SetActive(active);
     }
 
     public bool activeSelf { get { return gameObject.activeSelf; } }

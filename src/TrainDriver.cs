@@ -379,8 +379,8 @@ public class TrainDriver : MonoBehaviour
         return relative.x / relative.magnitude;
     }
 
-    internal void SetActive(bool p)
+    internal void SetActive(bool active)
     {
-        gameObject.SetActive(p);
+        gameObject.SetActive(active);
     }
 }
