@@ -15,7 +15,7 @@ public class TrainDriver : MonoBehaviour
     public Transform[] waypoints;
     [HideInInspector]
     public int[] currentWaypoint;
-    internal List<Vector3[]> houseTransform;
+    internal List<Vector3[]> housePosition;
     internal List<Quaternion[]> houseRotation;
     internal List<int[]> houseWaypoints;
     internal int[] arrayControl;
@@ -65,7 +65,7 @@ public class TrainDriver : MonoBehaviour
         }
 
         currentWaypoint = new int[locomotives.Length];
-        houseTransform = new List<Vector3[]>();
+        housePosition = new List<Vector3[]>();
         houseRotation = new List<Quaternion[]>();
         houseWaypoints = new List<int[]>();
         // Indexed by waypoint number, so the route must hold fewer than 5000 waypoints. A 1 marks
@@ -95,7 +95,7 @@ public class TrainDriver : MonoBehaviour
         for (int i=0; i < locomotives.Length; i++)
         {
             currentWaypoint[i] = houseWaypoints[houseArrayIndex][i];
-            locomotives[i].position = houseTransform[houseArrayIndex][i];
+            locomotives[i].position = housePosition[houseArrayIndex][i];
             locomotives[i].rotation = houseRotation[houseArrayIndex][i];
             // Snapshots are taken when the lead arrives, while its index still points at the house
             // and each car's at the waypoint it has not reached yet. Advancing the lead alone
@@ -223,13 +223,13 @@ public class TrainDriver : MonoBehaviour
                         if (waypoints[currentWaypoint[i]].GetComponent<PathInfo>().house != null && i==0)
                         {
                             //Guardamos la pos y rot de los trenes (nuestra copia de seguridad de la casa)
-                            Vector3[] houseArray = new Vector3[locomotives.Length];
+                            Vector3[] housePositionArray = new Vector3[locomotives.Length];
                             Quaternion[] houseRotationArray = new Quaternion[locomotives.Length];
                             int[] arrayWaypoints = new int[locomotives.Length];
                             for (int j = 0; j < locomotives.Length; j++)
                             {
                                 arrayWaypoints[j] = currentWaypoint[j];
-                                houseArray[j] = locomotives[j].position;
+                                housePositionArray[j] = locomotives[j].position;
                                 houseRotationArray[j] = locomotives[j].rotation;
                             }
 
@@ -237,7 +237,7 @@ public class TrainDriver : MonoBehaviour
                             {
                                 arrayControl[currentWaypoint[i]] = 1;
                                 houseWaypoints.Add(arrayWaypoints);
-                                houseTransform.Add(houseArray);
+                                housePosition.Add(housePositionArray);
                                 houseRotation.Add(houseRotationArray);
                             }
 
