@@ -97,14 +97,12 @@ public class TrainDriver : MonoBehaviour
             currentWaypoint[i] = houseWaypoints[houseArrayIndex][i];
             locomotives[i].position = housePosition[houseArrayIndex][i];
             locomotives[i].rotation = houseRotation[houseArrayIndex][i];
-            // Snapshots are taken when the lead arrives, while its index still points at the house
-            // and each car's at the waypoint it has not reached yet. Advancing the lead alone
-            // restores the same state FixedUpdate leaves after saving.
-            if (i == 0)
-            {
-                NextWaypoint(i);
-            }
         }
+
+        // Snapshots are taken when the lead arrives, while its index still points at the house
+        // and each car's at the waypoint it has not reached yet. Advancing the lead alone
+        // restores the same state FixedUpdate leaves after saving.
+        NextWaypoint(0);
     }
 
     public int GetHouseIndex (GameObject house)
